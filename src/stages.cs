@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityScript.Lang;
+[System.Serializable]
+public partial class stages : MonoBehaviour
+{
+  /// <summary>
+  /// Shared across instances and never cleared, so each Start adds its children again and
+  /// duplicates pile up.
+  /// </summary>
+  public static System.Collections.Generic.List<Transform> data = new System.Collections.Generic.List<Transform>();
+  public virtual void Start()
+  {
+    {
+      foreach (Transform tr in transform)
+      {
+        {
+          data.Add(tr);
+        }
+      }
+    }
+    setStage("rooftop");
+  }
+  
+  /// <summary>
+  /// Hides every stage first, then shows only exact name matches; a name matching nothing leaves
+  /// all stages hidden.
+  /// </summary>
+  public static void setStage(string name)
+  {
+    {
+      foreach (Transform tr in data)
+      {
+        {
+          tr.gameObject.SetActive(false);
+        }
+      }
+    }
+    {
+      foreach (Transform tr in data)
+      {
+        if (tr.name == name)
+        {
+          tr.gameObject.SetActive(true);
+        }
+      }
+    }
+  }
+}
