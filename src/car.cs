@@ -105,6 +105,40 @@ public class car : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// Counts the timers down, drives the car forward and lets it bounce, fall and lean.
+	/// </summary>
+	public void Update () {
+		coolTimer -= Time.deltaTime;
+		cooldown -= Time.deltaTime;
+		bonusTimer -= Time.deltaTime;
+		if(!(bonusTimer > 0)){ targetSpeed = 10f; }
+		
+		// The title's preview stands still; a dead car is left to its unlocked Rigidbody.
+		if(active && !dead){
+			speed = Mathf.Lerp(speed, targetSpeed, Time.deltaTime);
+			transform.Translate(Vector3.forward * speed * Time.deltaTime);
+			
+			// gravity is the fall of one frame; a negative one lifts the car first (a bounce), and a
+			// car that touches nothing falls on.
+			var position = transform.position;
+			if(position.y > 0 || gravity < 0 || !grounded){
+				gravity += 0.01f;
+				position.y -= gravity;
+			}
+			if(grounded && !(position.y > 0)){
+				position.y = 0;
+				gravity = 0;
+			}
+			transform.position = position;
+		}
+		
+		var tilt = modelTransform.localEulerAngles;
+		tilt.z = carTilt;
+		modelTransform.localEulerAngles = tilt;
+		carTilt = Mathf.Lerp(carTilt, 0, Time.deltaTime * 10);
+	}
+	
+	/// <summary>
 	/// If no child matches currentModel, every model is hidden and modelTransform keeps its old
 	/// value.
 	/// </summary>

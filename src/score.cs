@@ -22,4 +22,12 @@ public class score : MonoBehaviour {
 		Points += p;
 		scoreText.text = "" + Points;
 	}
+	
+	/// <summary>
+	/// Both texts take the car's colour, so the panel shows whose score it is.
+	/// </summary>
+	public void setColor(Color c){
+		scoreText.color = c;
+		keyText.color = c;
+	}
 }
