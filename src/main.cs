@@ -12,6 +12,13 @@ public class main : MonoBehaviour {
 	
 	public static string vehicleType = "";
 	
+	/// <summary>
+	/// The players outlive the scene, so a scene loaded again starts with none.
+	/// </summary>
+	public void Start () {
+		players.Clear();
+	}
+	
 	public void Update () {
 		// Held keys are checked every frame: a new key makes a player, a known key steers that
 		// car.

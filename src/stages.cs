@@ -4,12 +4,13 @@ using UnityScript.Lang;
 public partial class stages : MonoBehaviour
 {
   /// <summary>
-  /// Shared across instances and never cleared, so each Start adds its children again and
-  /// duplicates pile up.
+  /// Shared across instances; each Start refills it with its own children, so a scene loaded
+  /// again keeps no destroyed stages.
   /// </summary>
   public static System.Collections.Generic.List<Transform> data = new System.Collections.Generic.List<Transform>();
   public virtual void Start()
   {
+    data.Clear();
     {
       foreach (Transform tr in transform)
       {

@@ -12,8 +12,6 @@ using Xunit;
 public class fresh {
 	public fresh() {
 		GameObject.scene.Clear();
-		main.players.Clear();
-		stages.data.Clear();
 		main.vehicleType = "";
 		title.vehicleModels = null;
 		start.scene();
@@ -21,6 +19,14 @@ public class fresh {
 	
 	protected static void frames(int n, params string[] keys) {
 		for (var i = 0; i < n; i++) { start.frame(keys); }
+	}
+	
+	/// <summary>
+	/// The scene loaded again: its objects are destroyed and laid out anew; static state stays.
+	/// </summary>
+	protected static void reload() {
+		foreach (var g in GameObject.scene.ToList()) { Object.Destroy(g); }
+		start.scene();
 	}
 	
 	protected static car vehicle(string key) {
@@ -66,6 +72,10 @@ public class joining : fresh {
 		}
 		// The score sound greets only a join from the title.
 		Assert.DoesNotContain("sound score", output(() => frames(1, "w")));
+		// The scene loaded again lets the key join once more.
+		reload();
+		frames(1, "q");
+		Assert.NotNull(vehicle("q"));
 	}
 	
 	[Fact]
@@ -339,6 +349,10 @@ public class buttons : fresh {
 		// A name that matches no stage hides them all.
 		stages.setStage("moon");
 		Assert.DoesNotContain(stages.data, s => s.gameObject.active);
+		// The scene loaded again keeps none of the destroyed stages.
+		reload();
+		start.click("stage");
+		Assert.All(stages.data, s => Assert.True(s.gameObject));
 	}
 	
 	[Fact]
