@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityScript.Lang;
 [System.Serializable]
 public partial class title : MonoBehaviour
 {

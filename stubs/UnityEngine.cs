@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.SceneManagement and
-// UnityScript.Lang): not the engine, only what the game's scripts call, with plain bodies, so that
-// they build and run here. Engine.Frame is the player loop that Unity would run itself.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI and UnityEngine.SceneManagement): not
+// the engine, only what the game's scripts call, with plain bodies, so that they build and run here.
+// Engine.Frame is the player loop that Unity would run itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -341,4 +341,3 @@ namespace UnityEngine.UI {
 }
 
 namespace UnityEngine.SceneManagement { }
-namespace UnityScript.Lang { }
