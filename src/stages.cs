@@ -10,13 +10,9 @@ public partial class stages : MonoBehaviour
   public virtual void Start()
   {
     data.Clear();
+    foreach (Transform tr in transform)
     {
-      foreach (Transform tr in transform)
-      {
-        {
-          data.Add(tr);
-        }
-      }
+      data.Add(tr);
     }
     setStage("rooftop");
   }
@@ -27,21 +23,15 @@ public partial class stages : MonoBehaviour
   /// </summary>
   public static void setStage(string name)
   {
+    foreach (Transform tr in data)
     {
-      foreach (Transform tr in data)
-      {
-        {
-          tr.gameObject.SetActive(false);
-        }
-      }
+      tr.gameObject.SetActive(false);
     }
+    foreach (Transform tr in data)
     {
-      foreach (Transform tr in data)
+      if (tr.name == name)
       {
-        if (tr.name == name)
-        {
-          tr.gameObject.SetActive(true);
-        }
+        tr.gameObject.SetActive(true);
       }
     }
   }
