@@ -62,12 +62,12 @@ public class main : MonoBehaviour {
 	
 	public void checkPlayer(string key){
 		var exists = false;
-		GameObject _object = null;
+		GameObject carObject = null;
 		
 		foreach (player p in main.players) {
 			if(p.key == key){
 				exists = true;
-				_object = p.@object;
+				carObject = p.carObject;
 				break;
 			}
 		}
@@ -76,8 +76,7 @@ public class main : MonoBehaviour {
 			createPlayer(key, false);
 		}
 		else{
-			var playerCar = (_object.GetComponent(typeof(car)) as car);
-			playerCar.control();
+			(carObject.GetComponent(typeof(car)) as car).control();
 		}
 	}
 	

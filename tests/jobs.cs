@@ -372,7 +372,7 @@ public class buttons : fresh {
 		start.click("vehicles");
 		frames(1, "qwertyuiopasdfghjklzxcvbnm".Select(k => k.ToString()).ToArray());
 		frames(1);
-		Assert.All(main.players, p => Assert.Contains((p.@object.GetComponent(typeof(car)) as car).currentModel, new[] { "cars", "trucks" }));
+		Assert.All(main.players, p => Assert.Contains((p.carObject.GetComponent(typeof(car)) as car).currentModel, new[] { "cars", "trucks" }));
 	}
 	
 	[Fact]
