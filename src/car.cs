@@ -24,7 +24,7 @@ public class car : MonoBehaviour {
 	private float bonusTimer;
 	private float coolTimer;
 	
-	private Vector3 rotationVector = new Vector3(0, 1, 0);
+	private Vector3 rotationVector = Vector3.up;
 	
 	private string[] colors = new string[] {"#2ecc71", "#3498db", "#f39c12", "#9b59b6", "#34495e", "#e74c3c"};
 	private Color randomColor;

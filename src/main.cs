@@ -120,7 +120,7 @@ public class main : MonoBehaviour {
 	}
 	
 	public static Vector3 calculateCentroid(Transform points) {
-		var centroid  = new Vector3(0,0,0);
+		var centroid = Vector3.zero;
 		int numPoints = 0;
 
 		foreach (Transform child in points) {
