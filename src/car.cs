@@ -76,16 +76,16 @@ public class car : MonoBehaviour {
 					}
 				}
 				
-				foreach (Transform child2 in child) {
-					if(child2.name.Contains("spikes")){
-						var collider = child2.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+				foreach (Transform part in child) {
+					if(part.name.Contains("spikes")){
+						var collider = part.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
 						collider.isTrigger = true;
 						
-						var s = child2.gameObject.AddComponent(typeof(spikes)) as spikes;
+						var s = part.gameObject.AddComponent(typeof(spikes)) as spikes;
 						// The owner is credited with the score when these spikes hit another car.
 						s.owner = gameObject;
 						
-						(child2.GetComponent(typeof(Renderer)) as Renderer).enabled = false;
+						(part.GetComponent(typeof(Renderer)) as Renderer).enabled = false;
 					}
 				}
 			}
